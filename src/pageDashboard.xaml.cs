@@ -6,7 +6,6 @@ using System.ComponentModel;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media.Imaging;
-using smartSMS.properties;
 using smartSMS;
 
 namespace smartSMS

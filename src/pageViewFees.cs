@@ -1,10 +1,7 @@
-using smartSMS.subWindowsAndChildWindows;
 using System;
 using System.Data;
 using System.Data.SqlClient;
 using System.Windows;
-using smartSMS.convinenceClasses;
-using smartSMS.Stores;
 
 namespace smartSMS
 {

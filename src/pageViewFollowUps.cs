@@ -2,7 +2,6 @@ using System;
 using System.Data;
 using System.Data.SqlClient;
 using System.Windows;
-using smartSMS.subWindowsAndChildWindows;
 
 namespace smartSMS
 {
@@ -183,7 +182,7 @@ namespace smartSMS
         {
             if (eid != -1 && fid != -1)
             {
-                convinenceClasses.pageEnqForm wc = new convinenceClasses.pageEnqForm(eid);
+                pageEnqForm wc = new pageEnqForm(eid);
                 frameEnqFollow.Content = wc;
                 frameEnqFollow.Visibility = Visibility.Visible;
                 // While the enquiry form covers the grid, Back is the only navigation path, and
