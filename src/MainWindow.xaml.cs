@@ -85,6 +85,7 @@ namespace smartSMS
             rectUpperBar.Fill = Theme.AccentColor;
             lblSMART.Foreground = Theme.AccentColor;
             logoBGRect.Fill = Theme.menuBGColor;
+            menuBG.Fill = Theme.menuBGColor;
 
             HomeGrid.Visibility = Visibility.Hidden;
             try
