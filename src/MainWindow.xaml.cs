@@ -179,9 +179,8 @@ namespace smartSMS
                 SqlCommand sqlCmd = new SqlCommand("select * from smsusers where uname=@unameParam", garvozaConnection.garvozaConnecRemote);
                 sqlCmd.Parameters.Add(userNameParam);
                 SqlDataReader reader = sqlCmd.ExecuteReader();
-                reader.Read();
 
-                if (reader.GetValue(1).ToString() == txtUserNameGridLogin.Text.ToUpper() && reader.GetValue(2).ToString() == txtPassLoginGrid.Password)
+                if (reader.Read() && reader.GetValue(1).ToString() == txtUserNameGridLogin.Text.ToUpper() && reader.GetValue(2).ToString() == txtPassLoginGrid.Password)
                 {
                     userID = reader.GetValue(0).ToString();
                     userName = reader.GetValue(1).ToString();

@@ -55,13 +55,13 @@ namespace smartSMS
                 // picture. A null location becomes "".
                 selCmd.Parameters.AddWithValue("@centre", "" + MainWindow.userLocation);
                 SqlDataReader myReader = selCmd.ExecuteReader();
-                if (myReader.Read())
+                // A NULL simage, or no row, gives null and keeps the placeholder picture.
+                byte[] imgByte = myReader.Read() ? myReader.GetValue(0) as byte[] : null;
+                // The reader is closed before decoding so the shared connection is free for the
+                // next command.
+                myReader.Close();
+                if (imgByte != null)
                 {
-                    // A NULL simage fails this cast, and the empty catch leaves the picture blank.
-                    byte[] imgByte = (byte[])myReader.GetValue(0);
-                    // The reader is closed before decoding so the shared connection is free for
-                    // the next command.
-                    myReader.Close();
                     System.Windows.Media.Imaging.BitmapImage img = new System.Windows.Media.Imaging.BitmapImage();
                     using (MemoryStream ms = new MemoryStream(imgByte))
                     {

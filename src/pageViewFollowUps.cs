@@ -146,7 +146,7 @@ namespace smartSMS
 
         private void btnDeleteFollowUp_Click(object sender, RoutedEventArgs e)
         {
-            if (MainWindow.userRights.Contains("superadmin") || MainWindow.userRights.Contains("admin") || MainWindow.userRights.Contains("Delete FollowUp"))
+            if (MainWindow.userRights.Contains("superadmin") || MainWindow.userRights.Contains("admin") || MainWindow.userRights.Contains("Delete FollowUP"))
             {
                 if (fid != -1)
                 {
