@@ -12,11 +12,15 @@ namespace smartSMS
 {
     class garvozaConnection
     {
+        /// <summary>
+        /// The one connection string of the four connections, from App.config.
+        /// </summary>
+        private static readonly string connectionString = System.Configuration.ConfigurationManager.ConnectionStrings["smartSMS"].ConnectionString;
 
-        public static SqlConnection garvozaConnecRemote = new SqlConnection(@"Server=tcp:sqlserver.example,1433;Initial Catalog=jaltenoAzureSQLDB;Persist Security Info=False;User ID=<db-user>;Password=<db-password>;MultipleActiveResultSets=False;Encrypt=True;TrustServerCertificate=False;Connection Timeout=30;");
-        public static SqlConnection garvozaConnecRemoteCopy = new SqlConnection(@"Server=tcp:sqlserver.example,1433;Initial Catalog=jaltenoAzureSQLDB;Persist Security Info=False;User ID=<db-user>;Password=<db-password>;MultipleActiveResultSets=False;Encrypt=True;TrustServerCertificate=False;Connection Timeout=30;");
-        public static SqlConnection garvozaConnecRemoteCopy2 = new SqlConnection(@"Server=tcp:sqlserver.example,1433;Initial Catalog=jaltenoAzureSQLDB;Persist Security Info=False;User ID=<db-user>;Password=<db-password>;MultipleActiveResultSets=False;Encrypt=True;TrustServerCertificate=False;Connection Timeout=30;");
-        public static SqlConnection garvozaConnecRemoteReceipt = new SqlConnection(@"Server=tcp:sqlserver.example,1433;Initial Catalog=jaltenoAzureSQLDB;Persist Security Info=False;User ID=<db-user>;Password=<db-password>;MultipleActiveResultSets=False;Encrypt=True;TrustServerCertificate=False;Connection Timeout=30;");
+        public static SqlConnection garvozaConnecRemote = new SqlConnection(connectionString);
+        public static SqlConnection garvozaConnecRemoteCopy = new SqlConnection(connectionString);
+        public static SqlConnection garvozaConnecRemoteCopy2 = new SqlConnection(connectionString);
+        public static SqlConnection garvozaConnecRemoteReceipt = new SqlConnection(connectionString);
       
         
 
