@@ -123,7 +123,7 @@ namespace smartSMS
                 {
                     // The command is reused, so @sid stays attached and the queries below still
                     // find it.
-                    command.CommandText = "select rooms.roomname,batches.timing from rooms,batches where batches.bid=@bid";
+                    command.CommandText = "select rooms.roomname,batches.timing from rooms,batches where batches.bid=@bid and rooms.rid=batches.rid";
                     command.Parameters.AddWithValue("@bid", batchId);
                     reader = command.ExecuteReader();
                     if (reader.Read())
