@@ -141,7 +141,7 @@ CREATE TABLE dbo.dcstudents (
     sid int IDENTITY(1,1) PRIMARY KEY,
     sname nvarchar(100) NULL,
     scourse nvarchar(100) NULL,
-    svill nvarchar(100) NULL,
+    svill nvarchar(200) NULL,
     scont nvarchar(15) NULL,
     fname nvarchar(100) NULL,
     mname nvarchar(100) NULL,

@@ -16,6 +16,10 @@ namespace smartSMS
         /// The one connection string of the four connections, from App.config.
         /// </summary>
         private static readonly string connectionString = System.Configuration.ConfigurationManager.ConnectionStrings["smartSMS"].ConnectionString;
+        /// <summary>
+        /// The SMS gateway's address up to and including its key, from App.config.
+        /// </summary>
+        private static readonly string smsGateway = System.Configuration.ConfigurationManager.AppSettings["smsGateway"];
 
         public static SqlConnection garvozaConnecRemote = new SqlConnection(connectionString);
         public static SqlConnection garvozaConnecRemoteCopy = new SqlConnection(connectionString);
@@ -278,7 +282,7 @@ namespace smartSMS
            
            
             System.Net.WebClient wc = new System.Net.WebClient();
-            System.IO.Stream stream = wc.OpenRead("http://dudusms.in/smsapi/send_sms?authkey=<auth-key>&mobiles=" + moibleno + "&message=" + msg2 + "&sender=" + sender_id + "&route=4&country=0");
+            System.IO.Stream stream = wc.OpenRead(smsGateway + "&mobiles=" + moibleno + "&message=" + msg2 + "&sender=" + sender_id + "&route=4&country=0");
                 stream.Close();
                 if (garvozaConnecRemoteCopy2.State == ConnectionState.Closed)
                     garvozaConnecRemoteCopy2.Open();
