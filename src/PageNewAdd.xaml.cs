@@ -878,12 +878,12 @@ namespace smartSMS
         private void dateTimePickerAddDate_LostFocus(object sender, RoutedEventArgs e)
         {
             // checking whether date is less than last admission date or not
-            DateTime selected = Convert.ToDateTime(dateTimePickerAddDate.Text);
-            DateTime selected2 = Convert.ToDateTime(dateTimePickerJoinDate.Text);
-           
             SqlDataReader dr1 = null;
             try
             {
+                DateTime selected = Convert.ToDateTime(dateTimePickerAddDate.Text);
+                DateTime selected2 = Convert.ToDateTime(dateTimePickerJoinDate.Text);
+           
                 if (garvozaConnection.garvozaConnecRemote.State == ConnectionState.Closed)
                     garvozaConnection.garvozaConnecRemote.Open();
                 // The admission date cannot be earlier than the latest admission already recorded
@@ -1095,21 +1095,22 @@ namespace smartSMS
         void getBatchesNow()
         {
             comboBatch.Items.Clear();
+            SqlDataReader dr4 = null;
             try
             {
                 if (garvozaConnection.garvozaConnecRemote.State == ConnectionState.Closed)
                     garvozaConnection.garvozaConnecRemote.Open();
                 SqlCommand cmd4 = new SqlCommand("select batches.bid,batches.timing from batches where batches.status='ENABLED' and batches.bLocation=@location and batches.rid=" + classRoomIdArray[comboClassRoom.SelectedIndex], garvozaConnection.garvozaConnecRemote);
                 cmd4.Parameters.AddWithValue("@location", "" + MainWindow.userLocation);
-                SqlDataReader dr4 = cmd4.ExecuteReader();
+                dr4 = cmd4.ExecuteReader();
                 int ii = 0;
                 while (dr4.Read())
                 {
                     batchTimingIDarray[ii] = Convert.ToInt32(dr4.GetValue(0).ToString());
 
                     //get current batch students strength            
-                    if (garvozaConnection.garvozaConnecRemoteCopy2.State == ConnectionState.Closed)
-                        garvozaConnection.garvozaConnecRemoteCopy2.Open();
+                    if (garvozaConnection.garvozaConnecRemoteCopy.State == ConnectionState.Closed)
+                        garvozaConnection.garvozaConnecRemoteCopy.Open();
                     // Counts the active students already in each batch. The count runs on
                     // garvozaConnecRemoteCopy, not on the main connection, because dr4 is still
                     // open on the main connection while this loop runs.
@@ -1130,6 +1131,8 @@ namespace smartSMS
             }
             catch (Exception x)
             {
+                if (dr4 != null)
+                    dr4.Close();
                 myMsgBoxWarning.ShowD("error in getting batches");
             }
         }
@@ -1139,7 +1142,7 @@ namespace smartSMS
             // A batch counts as full when its active-student count reaches the capacity of the
             // selected classroom. Setting the index to -1 fires this handler again, and that
             // second call is ignored by the -1 check.
-            if (comboBatch.SelectedIndex != -1)
+            if (comboBatch.SelectedIndex != -1 && comboClassRoom.SelectedIndex != -1)
             if (existingBatchStudentsArray[comboBatch.SelectedIndex] >= classRoomCapacityArray[comboClassRoom.SelectedIndex])
             {
                 MessageBoxResult msm = MessageBox.Show("This batch is already full. Are you sure to provide this batch to student?", "Batch Full!!", MessageBoxButton.YesNo, MessageBoxImage.Question, MessageBoxResult.No);

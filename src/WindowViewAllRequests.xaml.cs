@@ -59,10 +59,9 @@ namespace smartSMS
             {
                 DataRowView dr = (DataRowView)dataGridView.SelectedItem;
                 int i = dataGridView.CurrentCell.Column.DisplayIndex;
-                sname = dr.Row.ItemArray[2].ToString();
-                // SelectedIndex is used to index allStuIds, so the grid's row order must match the
-                // order in which the rows were filled.
-                sid = allStuIds[dataGridView.SelectedIndex];
+                sname = dr.Row.ItemArray[1].ToString();
+                // The row's place in the table, not in the possibly sorted grid, indexes allStuIds.
+                sid = allStuIds[dr.Row.Table.Rows.IndexOf(dr.Row)];
             }
             catch (Exception)
             {

@@ -55,10 +55,11 @@ namespace smartSMS
 
         /// <summary>
         /// The grid is made visible only after the student list loads, so if the query throws, the
-        /// empty catch leaves the whole window blank.
+        /// window stays blank and the error is shown.
         /// </summary>
         private void getCertificateLoad()
         {
+            SqlDataReader reader = null;
             try
             {
                 dateTimePaickerDateOfIssueCerti.Text = MainWindow.ServerDateTime.ToShortDateString();
@@ -69,7 +70,7 @@ namespace smartSMS
                 // A null location is sent as an empty string, because a null parameter value would
                 // leave @centre unsupplied.
                 cmd.Parameters.AddWithValue("@centre", MainWindow.userLocation ?? "");
-                SqlDataReader reader = cmd.ExecuteReader();
+                reader = cmd.ExecuteReader();
                 comboSidCertificatesRequested.Items.Clear();
                 while (reader.Read())
                 {
@@ -113,7 +114,12 @@ namespace smartSMS
                 bi.EndInit();
                 imageBoxCertificate.Source = bi;
             }
-            catch (Exception) { }
+            catch (Exception ex)
+            {
+                if (reader != null)
+                    reader.Close();
+                myMsgBoxWarning.ShowD(ex.Message);
+            }
         }
 
         /// <summary>
@@ -235,10 +241,13 @@ namespace smartSMS
         {
             BitmapImage bi = new BitmapImage();
             bi.BeginInit();
-            if (MainWindow.userLocation == "APS")
-                bi.UriSource = new Uri(@"pack://application:,,,/images/cDesignNewAPS.jpg");
-            else
+            // The same template as getCertificateLoad chooses for the location.
+            if (MainWindow.userLocation == "NPB")
                 bi.UriSource = new Uri(@"pack://application:,,,/images/cDesignNewNPB.jpg");
+            else if (MainWindow.userLocation == "Chamkaur Sahib")
+                bi.UriSource = new Uri(@"pack://application:,,,/images/cDesignNewCKS.jpg");
+            else
+                bi.UriSource = new Uri(@"pack://application:,,,/images/cDesignNewAPS.jpg");
             bi.EndInit();
 
             // The value 1 is used only if reading the slider throws.

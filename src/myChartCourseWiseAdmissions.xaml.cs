@@ -21,7 +21,7 @@ namespace smartSMS
         /// This holds pixels per unit of value and is recomputed from the largest value on each
         /// animation.
         /// </summary>
-        int multiplier=2;
+        double multiplier=2;
         /// <summary>
         /// This is the bar growth duration, in milliseconds.
         /// </summary>
@@ -105,8 +105,10 @@ namespace smartSMS
             switch(a.Length)
             {
                 case 4: this.lblFigure4.Content = a[3]; this.lblFigure3.Content = a[2]; this.lblFigure2.Content = a[1]; this.lblFigure1.Content = a[0];
+                    this.lblFigure4.Visibility = System.Windows.Visibility.Visible; this.column4.Visibility = System.Windows.Visibility.Visible; this.lblLegend4.Visibility = System.Windows.Visibility.Visible;
                     break;
-                // Column 4's bar, figure and legend are hidden only in the 3-value case.
+                // Column 4's bar, figure and legend are hidden in the 3-value case, and shown again
+                // in the 4-value case.
                 case 3: this.lblFigure3.Content = a[2]; this.lblFigure2.Content = a[1]; this.lblFigure1.Content = a[0]; hideColumn4All();
                     break;
                 default: break;
@@ -125,11 +127,10 @@ namespace smartSMS
 
          try
             {
-             // Integer division scales the largest bar to at most 130 pixels. For example, a
-             // maximum of 40 gives 130 / 40 = 3, so that bar ends 120 wide. A maximum of 0 throws
-             // and is swallowed, leaving the bars as they were. A maximum above 130 gives 0, so
-             // every bar ends at width 0.
-             multiplier = 130 / a.Max();
+             // Scales the largest bar to 130 pixels. For example, a maximum of 40 gives 3.25, so
+             // that bar ends 130 wide. A maximum of 0 leaves the bars as they were.
+             if (a.Max() == 0) return;
+             multiplier = 130.0 / a.Max();
              
              
              DoubleAnimation dA1 = new DoubleAnimation();

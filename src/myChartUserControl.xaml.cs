@@ -15,7 +15,7 @@ namespace smartSMS
         /// Recomputed in showAnimation as 200 divided by the largest figure, so the initial 2 is
         /// never used for drawing.
         /// </summary>
-        int multiplier = 2;
+        double multiplier = 2;
         /// <summary>
         /// Duration in milliseconds of every bar's grow animation. The bars share it, so they start
         /// together and finish together.
@@ -38,8 +38,7 @@ namespace smartSMS
                 MessageBox.Show("Provide 3 or 4 Columns Data");
             else
             {
-                // Column 4 is hidden for three figures, and nothing in this class makes it visible
-                // again. A later four-figure call on the same instance keeps that row hidden.
+                // Column 4 is hidden for three figures, and shown again for four.
                 showFiguresAndHideExtraThings(a);
                 settingLegendsAndTitle(legends, title);
                 showAnimation(a);
@@ -86,6 +85,9 @@ namespace smartSMS
                         lblFigure3.Content = a[2];
                         lblFigure2.Content = a[1];
                         lblFigure1.Content = a[0];
+                        lblFigure4.Visibility = System.Windows.Visibility.Visible;
+                        column4.Visibility = System.Windows.Visibility.Visible;
+                        lblLegend4.Visibility = System.Windows.Visibility.Visible;
                         break;
                     }
                 case 3 :
@@ -114,14 +116,14 @@ namespace smartSMS
         public void showAnimation(int[] a)
         {
 
-            // If a is empty, a.Max() throws. If the largest figure is 0, the division throws.
-            // Either way the empty catch leaves the bars at their previous widths.
+            // If a is empty, a.Max() throws and the empty catch leaves the bars at their previous
+            // widths. If the largest figure is 0, they are left as they were too.
             try {
 
-                // This is integer division, so the longest bar comes out at most 200 wide. A
-                // maximum of 30 gives 6 and a 180-wide bar. A maximum of 50 gives 4 and a 200-wide
-                // bar. Any maximum above 200 gives 0.
-                multiplier = 200  / a.Max();
+                // The longest bar comes out 200 wide. A maximum of 30 gives 6.67 and a maximum of
+                // 500 gives 0.4.
+                if (a.Max() == 0) return;
+                multiplier = 200.0 / a.Max();
                 DoubleAnimation column1ani = new DoubleAnimation();
                 DoubleAnimation column2ani = new DoubleAnimation();
                 DoubleAnimation column3ani = new DoubleAnimation();

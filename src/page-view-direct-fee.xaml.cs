@@ -64,7 +64,7 @@ namespace smartSMS
                 }
 
                 lblTotalFeeAmount.Content = "Total Fee Amount: " + sum;
-                lblTotalFeeNumber.Content = "Total Fee Number: " + (dataGridView.Items.Count - 1);
+                lblTotalFeeNumber.Content = "Total Fee Number: " + Math.Max(0, dataGridView.Items.Count - 1);
             }
             catch (Exception ex)
             {
@@ -84,12 +84,12 @@ namespace smartSMS
                     garvozaConnection.garvozaConnecRemoteCopy2.Open();
 
                 DateTime dt1 = Convert.ToDateTime(dateTimePickerFrom.Text);
-                // Dates go to the query as month-day-year text, so the server does the parsing.
-                string dd1 = dt1.Month + "-" + dt1.Day + "-" + dt1.Year;
+                // Dates go to the query as date values, so the server's date order does not matter.
+                DateTime dd1 = dt1.Date;
 
                 DateTime dt2 = Convert.ToDateTime(dateTimePickerTo.Text);
                 // Appending 23:59:59 makes the whole end day count as part of the range.
-                string dd2 = dt2.Month + "-" + dt2.Day + "-" + dt2.Year + " 23:59:59";
+                DateTime dd2 = dt2.Date.Add(new TimeSpan(23, 59, 59));
 
                 string sqlQ = "select * from edatadirectfee where flocation=@location and depositdate>=@dateFrom and depositdate<=@dateTo";
 

@@ -46,6 +46,8 @@ namespace smartSMS
         private void onload()
         {
             getData();
+            // A failed fill leaves no table, and getData has already shown why.
+            if (stuDset.Tables.Count == 0) return;
             filteringPendingFeeStudents();
             gettingTotalPendingAmount();
             allSidArray = new int[stuDset.Tables[0].Rows.Count];
@@ -64,6 +66,8 @@ namespace smartSMS
         {
             dataGridView.RowBackground = Theme.AccentColor;
             getData();
+            // A failed fill leaves no table, and getData has already shown why.
+            if (stuDset.Tables.Count == 0) return;
             filteringPendingFeeStudents();
             gettingTotalPendingAmount();
             allSidArray = new int[stuDset.Tables[0].Rows.Count];
@@ -115,6 +119,7 @@ namespace smartSMS
             catch (Exception ex)
             {
                 MessageBox.Show(ex.Message);
+                stuDset = new System.Data.DataSet();
             }
         }
         private void filteringPendingFeeStudents()
@@ -263,8 +268,8 @@ namespace smartSMS
                 System.Data.DataRowView rowSelected = (System.Data.DataRowView)dataGridView.SelectedItem;
                 int cell = dataGridView.CurrentCell.Column.DisplayIndex;
                 // sid is no longer a grid column, so it comes from the array built in onload at
-                // the same index.
-                stuID = allSidArray[dataGridView.SelectedIndex];
+                // the row's place in the table, which sorting the grid does not change.
+                stuID = allSidArray[rowSelected.Row.Table.Rows.IndexOf(rowSelected.Row)];
                 stuName = rowSelected.Row.ItemArray[0].ToString();
             }
             catch (Exception) { stuID = -1; stuName = ""; }
@@ -307,6 +312,7 @@ namespace smartSMS
         private void enableOptions()
         {
             btnBack.IsEnabled = false;
+            OptionsExtensionGroup.IsEnabled = true;
             OptionsInfoGroup.IsEnabled = true;
             OtionsSMSGroup.IsEnabled = true;
             btnViewForm.IsEnabled = true;

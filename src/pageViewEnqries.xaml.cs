@@ -192,9 +192,9 @@ namespace smartSMS
                 // Reordering the select list in getEnquiries changes these indices.
                 System.Data.DataRowView dataRow = (System.Data.DataRowView)dataGridView.SelectedItem;
                 int s = dataGridView.CurrentCell.Column.DisplayIndex;
-                // SelectedIndex is used as a row number into allEidArray, which follows the fill
-                // order of eSet.
-                eid = allEidArray[dataGridView.SelectedIndex];
+                // The row's place in eSet, which sorting the grid does not change, indexes
+                // allEidArray.
+                eid = allEidArray[dataRow.Row.Table.Rows.IndexOf(dataRow.Row)];
                 eName = dataRow.Row.ItemArray[0].ToString();
                 eCont = dataRow.Row.ItemArray[2].ToString();
             }
@@ -219,18 +219,25 @@ namespace smartSMS
                     res = MessageBox.Show("Are you sure want to delete enquiery of \"" + eName + "\"", "Delete", MessageBoxButton.YesNo, MessageBoxImage.Question, MessageBoxResult.No);
                     if (res == MessageBoxResult.Yes)
                     {
-                        if (garvozaConnection.garvozaConnecRemote.State == ConnectionState.Closed)
-                            garvozaConnection.garvozaConnecRemote.Open();
+                        try
+                        {
+                            if (garvozaConnection.garvozaConnecRemote.State == ConnectionState.Closed)
+                                garvozaConnection.garvozaConnecRemote.Open();
 
-                        SqlCommand cmd = new SqlCommand("delete from enqTable where eid=" + eid, garvozaConnection.garvozaConnecRemote);
-                        cmd.ExecuteNonQuery();
-                        MessageBox.Show("Successfully Deleted");
-                        // The deleted id no longer exists, so the counters and grid are reloaded
-                        // and the selection is cleared.
-                        getEnqData();
-                        getEnquiries();
-                        eid = -1;
-                        eName = "";
+                            SqlCommand cmd = new SqlCommand("delete from enqTable where eid=" + eid, garvozaConnection.garvozaConnecRemote);
+                            cmd.ExecuteNonQuery();
+                            MessageBox.Show("Successfully Deleted");
+                            // The deleted id no longer exists, so the counters and grid are reloaded
+                            // and the selection is cleared.
+                            getEnqData();
+                            getEnquiries();
+                            eid = -1;
+                            eName = "";
+                        }
+                        catch (Exception ex)
+                        {
+                            myMsgBoxWarning.ShowD(ex.Message);
+                        }
                     }
                 }
                 else
@@ -252,7 +259,7 @@ namespace smartSMS
                     garvozaConnection.garvozaConnecRemote.Open();
                 string query = "select eid,ename,eaddress,econt,ecourse,edate,nextfollowdate,estatus,enteryby from enqTable where  elocation=@location";
                 if (comboFilterCourse.SelectedIndex != -1)
-                    query = query + " and (ecourse like @course or ecourse like @course + ',%'  or ecourse like '%,' + @course + ',%'  )";
+                    query = query + " and (ecourse like @course or ecourse like @course + ',%'  or ecourse like '%,' + @course + ',%' or ecourse like '%,' + @course )";
                 if (comboFilterAddress.SelectedIndex != -1)
                     query = query + " and eAddress=@address";
                 // The name and contact terms are added only when sqlInjectCheckFunc accepts them.

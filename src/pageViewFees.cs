@@ -138,14 +138,14 @@ namespace smartSMS
             {
                 DataRowView dr = (DataRowView)dataGridView.SelectedItem;
                 int number = dataGridView.CurrentCell.Column.DisplayIndex;
-                // SelectedIndex indexes the parallel id arrays, so it must line up with the order
-                // in which the rows were filled.
-                feeID = allFeeIDarray[dataGridView.SelectedIndex];
+                // The row's place in its table, which sorting the grid does not change, indexes
+                // the parallel id arrays.
+                feeID = allFeeIDarray[dr.Row.Table.Rows.IndexOf(dr.Row)];
 
                 stuName = dr.Row.ItemArray[0].ToString();
                 fatherName = dr.Row.ItemArray[1].ToString();
                 feeAmount = Convert.ToInt32(dr.Row.ItemArray[2].ToString());
-                stuID = allStuIDarayString[dataGridView.SelectedIndex];
+                stuID = allStuIDarayString[dr.Row.Table.Rows.IndexOf(dr.Row)];
                 address = dr.Row.ItemArray[5].ToString();
                 course = dr.Row.ItemArray[4].ToString();
                 receiptNumber = dr.Row.ItemArray[6].ToString();
@@ -176,6 +176,9 @@ namespace smartSMS
                         try
                         {
                             if (garvozaConnection.garvozaConnecRemote.State == ConnectionState.Closed) garvozaConnection.garvozaConnecRemote.Open();
+                            // The row is deleted first, so a failed delete leaves the counter alone.
+                            SqlCommand c = new SqlCommand("delete from edatafee where feeid=" + feeID, garvozaConnection.garvozaConnecRemote);
+                            c.ExecuteNonQuery();
                             if (receiptType == "DIGITAL")
                             {
                                 // The counter holds the next receipt number, so counter-1 is the
@@ -189,18 +192,14 @@ namespace smartSMS
                                 // alone.
                                 if (sdrr.Read()) rc = Convert.ToInt32(sdrr.GetValue(0).ToString());
                                 sdrr.Close();
-                                // A receipt number that is not numeric throws here, before the fee
-                                // row is deleted.
+                                // A receipt number that is not numeric throws here, after the fee
+                                // row is deleted, and the counter is left alone.
                                 if (Convert.ToInt32(receiptNumber) == rc)
                                 {
                                     reduReceiptCounter.CommandText = "update centres set receiptCounter=receiptCounter-1 where cNameShort=@centre";
                                     reduReceiptCounter.ExecuteNonQuery();
                                 }
                             }
-                            // The counter is adjusted before this delete runs. If the delete
-                            // fails, the counter stays decremented.
-                            SqlCommand c = new SqlCommand("delete from edatafee where feeid=" + feeID, garvozaConnection.garvozaConnecRemote);
-                            c.ExecuteNonQuery();
                             MessageBox.Show("Successfully Deleted");
                             getFeeDetails();
 

@@ -60,10 +60,11 @@ namespace smartSMS
                 // The reader must be closed before the same command and connection run the next
                 // query.
                 sdr.Close();
-                // First day of the current month, e.g. month 7 gives "7-01-" plus the year. There
-                // is no upper bound, so every date from that day on is counted.
+                // First day of the current month, e.g. month 7 gives "7-01-" plus the year, up to
+                // the first day of the next month.
                 fdate = dt.Month + "-01-" + dt.Year;
-                countTodayNocmd.CommandText = "select count(fid) from enqFollowups where fLocation=@location and fdate>='" + fdate + "'";
+                countTodayNocmd.CommandText = "select count(fid) from enqFollowups where fLocation=@location and fdate>='" + fdate + "' and fdate<@nextMonth";
+                countTodayNocmd.Parameters.AddWithValue("@nextMonth", new DateTime(dt.Year, dt.Month, 1).AddMonths(1));
                 sdr = countTodayNocmd.ExecuteReader();
                 if (sdr.Read()) lblThisMonthFollowUps.Content = "This Month FollowUps: " + sdr.GetValue(0).ToString();
                 sdr.Close();
@@ -131,8 +132,8 @@ namespace smartSMS
                 int number = dataGridView.CurrentCell.Column.DisplayIndex;
                 ename = dr.Row.ItemArray[0].ToString();
 
-                fid = allFIdArray[dataGridView.SelectedIndex];
-                eid = allEidArray[dataGridView.SelectedIndex];
+                fid = allFIdArray[dr.Row.Table.Rows.IndexOf(dr.Row)];
+                eid = allEidArray[dr.Row.Table.Rows.IndexOf(dr.Row)];
             }
             catch (Exception)
             {

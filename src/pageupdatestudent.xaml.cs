@@ -29,6 +29,7 @@ namespace smartSMS
         /// Baseline for the uniqueness check; a failed check restores this value.
         /// </summary>
         string OriginalRegNo = "";
+        DateTime OriginalAddDate;
         /// <summary>
         /// Batch stored on the record, used by save when no batch is selected.
         /// </summary>
@@ -337,6 +338,7 @@ namespace smartSMS
                 txtPIN.Text = br.GetValue(16).ToString();
                 comboQuali.Text = br.GetValue(17).ToString();
                 DateTime dAdd = Convert.ToDateTime(br.GetValue(18).ToString());
+                OriginalAddDate = dAdd;
                 dateTimePickerAddDate.Text = dAdd.ToShortDateString();
                 DateTime dJoin = Convert.ToDateTime(br.GetValue(19).ToString());
                 dateTimePickerJoinDate.Text = dJoin.ToShortDateString();
@@ -360,7 +362,8 @@ namespace smartSMS
                 txtRegNo.Text = br.GetValue(29).ToString();
                 OriginalRegNo = br.GetValue(29).ToString();
                 txtRefference.Text = br.GetValue(36).ToString();
-                comboDepartment.Text = br.GetValue(40).ToString();
+                // Set after br.Close, since selecting it loads the courses on this connection.
+                string department = br.GetValue(40).ToString();
                 txtExamFee.Text = br.GetValue(41).ToString();
                 txtDuration.Text = br.GetValue(42).ToString();
                 if (br.GetValue(43).ToString() == "Days")
@@ -378,6 +381,7 @@ namespace smartSMS
                     currentBatchID = 0;
                 }
                 br.Close();
+                comboDepartment.Text = department;
                 try
                 {
                     if (currentBatchID != 0)
@@ -670,18 +674,18 @@ namespace smartSMS
             }
         }
         /// <summary>
-        /// The admission date may not be after the join date, nor earlier than the latest admission
-        /// date already recorded for this centre.
+        /// The admission date may not be after the join date, nor, unless it is the student's stored
+        /// date, earlier than the latest admission date already recorded for this centre.
         /// </summary>
         private void dateTimePickerAddDate_LostFocus(object sender, RoutedEventArgs e)
         {
 
 
-            DateTime dateAdded = Convert.ToDateTime(dateTimePickerAddDate.Text);
-            DateTime dj = Convert.ToDateTime(dateTimePickerJoinDate.Text);
             System.Data.SqlClient.SqlDataReader br = null;
             try
             {
+                DateTime dateAdded = Convert.ToDateTime(dateTimePickerAddDate.Text);
+                DateTime dj = Convert.ToDateTime(dateTimePickerJoinDate.Text);
                 if (dateAdded.Date > dj)
                     Convert.ToInt32("asdf");
                 if (garvozaConnection.garvozaConnecRemote.State == System.Data.ConnectionState.Closed)
@@ -694,7 +698,7 @@ namespace smartSMS
                 // date is reset as invalid.
                 DateTime dMax = Convert.ToDateTime(br.GetValue(0).ToString());
                 br.Close();
-                if (dateAdded.Date < dMax.Date)
+                if (dateAdded.Date < dMax.Date && dateAdded.Date != OriginalAddDate.Date)
                     Convert.ToInt32("asfd");
             }
             catch (Exception)
@@ -879,13 +883,14 @@ namespace smartSMS
                 // Clearing the batch list drops its selection, so save falls back to
                 // currentBatchID unless a new batch is picked.
                 comboBatch.Items.Clear();
+                System.Data.SqlClient.SqlDataReader brComboRoom = null;
                 try
                 {
                     if (garvozaConnection.garvozaConnecRemote.State == System.Data.ConnectionState.Closed)
                         garvozaConnection.garvozaConnecRemote.Open();
                     System.Data.SqlClient.SqlCommand cmdComboRoom = new System.Data.SqlClient.SqlCommand("select batches.bid,batches.timing from batches where batches.status='ENABLED' and batches.bLocation=@loc and batches.rid=" + classRoomIdArray[comboClassRoom.SelectedIndex], garvozaConnection.garvozaConnecRemote);
                     cmdComboRoom.Parameters.AddWithValue("loc", MainWindow.userLocation);
-                    System.Data.SqlClient.SqlDataReader brComboRoom = cmdComboRoom.ExecuteReader();
+                    brComboRoom = cmdComboRoom.ExecuteReader();
                     int cn = 0;
                     while (brComboRoom.Read())
                     {
@@ -893,8 +898,8 @@ namespace smartSMS
                         // index as the item added below, so comboBatch.SelectedIndex picks both
                         // the batch ID and its active count.
                         batchTimingIDarray[cn] = Convert.ToInt32(brComboRoom.GetValue(0).ToString());
-                        if (garvozaConnection.garvozaConnecRemoteCopy2.State == System.Data.ConnectionState.Closed)
-                            garvozaConnection.garvozaConnecRemoteCopy2.Open();
+                        if (garvozaConnection.garvozaConnecRemoteCopy.State == System.Data.ConnectionState.Closed)
+                            garvozaConnection.garvozaConnecRemoteCopy.Open();
                         // Counting runs on a second connection because brComboRoom still holds the
                         // main connection open until the loop ends.
                         System.Data.SqlClient.SqlCommand cmdBatchNumber = new System.Data.SqlClient.SqlCommand("select count(sid) from dcstudents where batchid=" + batchTimingIDarray[cn] + " and status='ACTIVE' and centre=@loc", garvozaConnection.garvozaConnecRemoteCopy);
@@ -912,6 +917,8 @@ namespace smartSMS
                 }
                 catch (Exception)
                 {
+                    if (brComboRoom != null)
+                        brComboRoom.Close();
                     myMsgBoxWarning.ShowD("error in Class room combo");
                 }
             }

@@ -162,7 +162,13 @@ namespace smartSMS
 
             }
 
-            catch (Exception) { }
+            catch (Exception ex)
+            {
+                MessageBox.Show(ex.Message);
+                dataGridView.ItemsSource = null;
+                if (garvozaConnection.garvozaConnecRemote.State == System.Data.ConnectionState.Open)
+                    garvozaConnection.garvozaConnecRemote.Close();
+            }
         }
 
         private void Page_Loaded(object sender, RoutedEventArgs e)
@@ -548,8 +554,9 @@ namespace smartSMS
         {
             if (MainWindow.userRights.Contains("superadmin") || MainWindow.userRights.Contains("admin") || MainWindow.userRights.Contains("Update Student"))
             {
-                // -1 means no row has been picked since the page loaded.
-                if (stuID != -1)
+                // -1 means no row has been picked since the page loaded, and -4 that the
+                // selection was cleared.
+                if (stuID >= 0)
                 {
 
                     // The update page is kept so saveUpdateBtn_Click can call its save method.
@@ -639,7 +646,7 @@ namespace smartSMS
 
         private void btnUpdatePic_Click(object sender, RoutedEventArgs e)
         {
-            if (stuID != -1)
+            if (stuID >= 0)
             {
 
 
@@ -661,9 +668,10 @@ namespace smartSMS
             if (MainWindow.userRights.Contains("superadmin") || MainWindow.userRights.Contains("admin") || MainWindow.userRights.Contains("Certificate Request"))
             {
 
-                if (stuID != -1)
+                if (stuID >= 0)
                 {
 
+                    SqlDataReader readr = null;
                     try
                     {
                         if (garvozaConnection.garvozaConnecRemote.State == System.Data.ConnectionState.Closed)
@@ -672,9 +680,9 @@ namespace smartSMS
 
                         //search if already present
                         SqlCommand sqlcom = new SqlCommand("select certiStatus from dcstudents where sid=" + stuID, garvozaConnection.garvozaConnecRemote);
-                        SqlDataReader readr = sqlcom.ExecuteReader();
+                        readr = sqlcom.ExecuteReader();
                         // The return value of Read is not checked. If the sid has no row, GetValue
-                        // throws and the outer catch shows the message.
+                        // throws and the outer catch closes the reader and shows the message.
                         readr.Read();
                         string status = readr.GetValue(0).ToString();
                         readr.Close();
@@ -715,6 +723,8 @@ namespace smartSMS
                     }
                     catch (Exception ex)
                     {
+                        if (readr != null)
+                            readr.Close();
                         MessageBox.Show(ex.Message);
                     }
 
@@ -747,7 +757,7 @@ namespace smartSMS
 
 
 
-                if (stuID != -1)
+                if (stuID >= 0)
                 {
 
                     windowUpdateCertiStatus win = new windowUpdateCertiStatus(stuID);
@@ -878,6 +888,7 @@ namespace smartSMS
 
                 printDialog.PrintTicket.PageOrientation = System.Printing.PageOrientation.ReverseLandscape;
                 printDialog.PrintVisual(frame2, "Grid Printing.");
+                frame2.Visibility = Visibility.Hidden;
             }
             else
             { myMsgBoxWarning.ShowD("NO RECORD IS SELECTED"); }
