@@ -21,17 +21,17 @@ namespace smartSMS
         {
             lblHeader.Background = (Brush)Theme.AccentColor;
             btnSave.Background = (Brush)Theme.AccentColor;
-            // The deposit date defaults to the server's clock, not the local one, and only admin
-            // or superadmin may change it.
+            // The deposit date defaults to the server's clock, not the local one, and only admin,
+            // superadmin or a user with the Back Date Fee right may change it.
             dateTimePickerDEpositDate.Text = MainWindow.ServerDateTime.ToShortDateString();
-            if ((MainWindow.userRights.Contains("superadmin") || MainWindow.userRights.Contains("admin")))
+            if ((MainWindow.userRights.Contains("superadmin") || MainWindow.userRights.Contains("admin") || MainWindow.userRights.Contains("Back Date Fee") == true))
                 dateTimePickerDEpositDate.IsEnabled = true;
         }
 
         private void btnSave_Click(object sender, RoutedEventArgs e)
         {
             // Whitespace-only text counts as blank.
-            if (txtName.Text.Trim() == "" || txtFeePurpose.Text.Trim() == "" || txtAmount.Text.Trim() == "" || MainWindow.userRights.Contains("Back Date Fee") == true)
+            if (txtName.Text.Trim() == "" || txtFeePurpose.Text.Trim() == "" || txtAmount.Text.Trim() == "")
             {
                 MessageBox.Show("Please Fill important fields!!");
                 return;

@@ -37,10 +37,10 @@ namespace smartSMS
         /// </summary>
         Boolean isOfficeCopyNeeded = true;
         /// <summary>
-        /// Also static, and Button_Click prints whatever it holds. Only fullprint and halfPrint
-        /// assign it, so the Print button depends on one of them having run.
+        /// This window's own receipt, which Button_Click prints. Only fullprint and halfPrint
+        /// assign it, so without one of them the Print button prints nothing.
         /// </summary>
-        public static DrawingImage certiimage;
+        public DrawingImage certiimage;
         /// <summary>
         /// Every text argument is later passed to FormattedText, which throws ArgumentNullException
         /// on null text, so none may be null. Amount, date and time are printed exactly as given,
@@ -96,8 +96,7 @@ namespace smartSMS
             }
             else
             {
-                // Nothing is rendered, so certiimage keeps whatever an earlier render left in it,
-                // if anything.
+                // Nothing is rendered, so certiimage stays null.
                 MessageBox.Show("Wrong Print Style is Used");
             }
             
@@ -513,6 +512,7 @@ namespace smartSMS
         /// </summary>
         private void Button_Click(object sender, RoutedEventArgs e)
         {
+            if (certiimage == null) return;
 
             DrawingVisual drawingVisual = new DrawingVisual();
             DrawingContext drawingContext = drawingVisual.RenderOpen();

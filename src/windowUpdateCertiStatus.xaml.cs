@@ -21,7 +21,7 @@ namespace smartSMS
             InitializeComponent();
             sid = id;
             // This runs after InitializeComponent so the radio buttons exist. On failure,
-            // getStatus calls Close from inside the constructor.
+            // getStatus closes the window as soon as it is shown.
             getStatus();
         }
         private void getStatus()
@@ -52,7 +52,7 @@ namespace smartSMS
             catch (Exception ex)
             {
                 myMsgBoxWarning.ShowD(ex.Message);
-                this.Close();
+                Loaded += delegate { this.Close(); };
             }
         }
         private void RadioButton_Checked(object sender, RoutedEventArgs e)
