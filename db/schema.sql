@@ -40,7 +40,7 @@ CREATE TABLE dbo.centres (
 CREATE TABLE dbo.smsusers (
     uid int IDENTITY(1,1) PRIMARY KEY,
     uname nvarchar(50) NULL,
-    upass nvarchar(50) NULL,
+    upass nvarchar(100) NULL,
     uLocation nvarchar(50) NULL,
     uRights nvarchar(1000) NULL,
     uimage varbinary(max) NULL,

@@ -45,6 +45,22 @@ namespace smartSMS
         public static DateTime ServerDateTime;
         public static byte[] UserImageData;
 
+        /// <summary>
+        /// The stored form of a password: "salt:hash" in Base64, the hash being PBKDF2 (SHA-256,
+        /// 10000 rounds, 32 bytes). Given a stored value, it reuses that value's salt, so that
+        /// the two compare equal when the password is right; otherwise it takes a new salt.
+        /// </summary>
+        public static string hashPassword(string password, string stored = null)
+        {
+            byte[] salt = new byte[16];
+            if (stored != null && stored.Contains(":"))
+                salt = Convert.FromBase64String(stored.Split(':')[0]);
+            else
+                using (var rng = new System.Security.Cryptography.RNGCryptoServiceProvider()) rng.GetBytes(salt);
+            using (var kdf = new System.Security.Cryptography.Rfc2898DeriveBytes(password, salt, 10000, System.Security.Cryptography.HashAlgorithmName.SHA256))
+                return Convert.ToBase64String(salt) + ":" + Convert.ToBase64String(kdf.GetBytes(32));
+        }
+
         public MainWindow()
         {
             InitializeComponent();
@@ -161,6 +177,7 @@ namespace smartSMS
 
         private bool userValidate()
         {
+            SqlDataReader reader = null;
             try
             {
                 if (garvozaConnection.garvozaConnecRemote.State == ConnectionState.Closed)
@@ -178,9 +195,9 @@ namespace smartSMS
                 SqlParameter userNameParam = new SqlParameter("unameParam", txtUserNameGridLogin.Text.ToUpper());
                 SqlCommand sqlCmd = new SqlCommand("select * from smsusers where uname=@unameParam", garvozaConnection.garvozaConnecRemote);
                 sqlCmd.Parameters.Add(userNameParam);
-                SqlDataReader reader = sqlCmd.ExecuteReader();
+                reader = sqlCmd.ExecuteReader();
 
-                if (reader.Read() && reader.GetValue(1).ToString() == txtUserNameGridLogin.Text.ToUpper() && reader.GetValue(2).ToString() == txtPassLoginGrid.Password)
+                if (reader.Read() && reader.GetValue(1).ToString() == txtUserNameGridLogin.Text.ToUpper() && reader.GetValue(2).ToString() == hashPassword(txtPassLoginGrid.Password, reader.GetValue(2).ToString()))
                 {
                     userID = reader.GetValue(0).ToString();
                     userName = reader.GetValue(1).ToString();
@@ -214,6 +231,8 @@ namespace smartSMS
             }
             catch (Exception)
             {
+                if (reader != null)
+                    reader.Close();
                 txtPassLoginGrid.Focus();
                 myMsgBoxWarning.ShowD("Internet Error");
                 return false;

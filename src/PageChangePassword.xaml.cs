@@ -26,7 +26,7 @@ namespace smartSMS
 
         private void btnUpdate_Click(object sender, RoutedEventArgs e)
         {
-            if (passOld.Password == MainWindow.userPass)
+            if (MainWindow.hashPassword(passOld.Password, MainWindow.userPass) == MainWindow.userPass)
             {
                 if (passNew.Password == "" || passConfirm.Password == "")
                 {
@@ -34,7 +34,7 @@ namespace smartSMS
                 }
                 else
                 {
-                    if (passNew.Password == passConfirm.Password)
+                    if (passNew.Password == passConfirm.Password.Trim())
                     {
                         try
                         {
@@ -43,13 +43,15 @@ namespace smartSMS
                                 garvozaConnection.garvozaConnecRemote.Open();
                             }
 
-                            SqlParameter p1 = new SqlParameter("newPass", passNew.Password);
+                            string newPass = MainWindow.hashPassword(passNew.Password);
+                            SqlParameter p1 = new SqlParameter("newPass", newPass);
                             SqlParameter p2 = new SqlParameter("uid", (object)MainWindow.userID);
 
                             SqlCommand cmdUpdate = new SqlCommand("update smsusers set uPass=@newPass where uid=@uid", garvozaConnection.garvozaConnecRemote);
                             cmdUpdate.Parameters.Add(p1);
                             cmdUpdate.Parameters.Add(p2);
                             cmdUpdate.ExecuteNonQuery();
+                            MainWindow.userPass = newPass;
 
                             MessageBox.Show("password successfully changed");
 

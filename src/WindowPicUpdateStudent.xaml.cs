@@ -146,7 +146,7 @@ namespace smartSMS
                     MemoryStream ms = new MemoryStream();
                     // The picture is always stored as JPEG, whatever format the chosen file had.
                     pictureBox1.Image.Save(ms, System.Drawing.Imaging.ImageFormat.Jpeg);
-                    byte[] byteImage = ms.GetBuffer();
+                    byte[] byteImage = ms.ToArray();
                     SqlParameter imgPara = new SqlParameter("imgPara", byteImage);
                     if (garvozaConnection.garvozaConnecRemote.State == System.Data.ConnectionState.Closed)
                         garvozaConnection.garvozaConnecRemote.Open();

@@ -46,9 +46,9 @@ namespace smartSMS
                 // The reader is closed so the shared connection can run the next command.
                 rdrIDsRequested.Close();
             }
-            catch (Exception)
+            catch (Exception ex)
             {
-                
+                myMsgBoxWarning.ShowD(ex.Message);
             }
         }
 
@@ -79,12 +79,12 @@ namespace smartSMS
                         cmdDenyCerti.Parameters.AddWithValue("@sid", comboCertiRequests.Text);
                         cmdDenyCerti.Parameters.AddWithValue("@centre", (object)MainWindow.userLocation ?? DBNull.Value);
                         cmdDenyCerti.ExecuteNonQuery();
+                        MessageBox.Show("Successfully Approved");
                     }
-                    catch (Exception)
+                    catch (Exception ex)
                     {
-
+                        myMsgBoxWarning.ShowD(ex.Message);
                     }
-                    MessageBox.Show("Successfully Approved");
                     // After the update the handled sid is no longer 'Requested', so the reload
                     // drops it from the list.
                     getRequestIDs();
@@ -109,12 +109,12 @@ namespace smartSMS
                         cmdDenyCerti.Parameters.AddWithValue("@sid", comboCertiRequests.Text);
                         cmdDenyCerti.Parameters.AddWithValue("@centre", (object)MainWindow.userLocation ?? DBNull.Value);
                         cmdDenyCerti.ExecuteNonQuery();
+                        MessageBox.Show("Successfully Denied");
                     }
-                    catch (Exception)
+                    catch (Exception ex)
                     {
-
+                        myMsgBoxWarning.ShowD(ex.Message);
                     }
-                    MessageBox.Show("Successfully Denied");
                     getRequestIDs();
                 }
             }

@@ -56,13 +56,10 @@ namespace smartSMS
                 todayDat = MainWindow.ServerDateTime;
                 for (i = 0; i < bdayDset.Tables[0].Rows.Count; i++)
                 {
-                    // Keeps the first six characters of the culture's short date. Under dd/MM/yyyy
-                    // that is "dd/MM/", so a birth in any year matches today.
-                    month = todayDat.ToShortDateString();
-                    month = month.Remove(6, month.Length - 6);
-                    // The match is a substring test against the date of birth formatted in the
-                    // same culture, so both sides must use the same format.
-                    if (bdayDset.Tables[0].Rows[i][1].ToString().Contains(month))
+                    // Today's month and day, e.g. "03-15", so a birth in any year matches today
+                    // whatever the culture's date format. A NULL date of birth never matches.
+                    month = todayDat.ToString("MM-dd");
+                    if (bdayDset.Tables[0].Rows[i][1] is DateTime dob && dob.ToString("MM-dd") == month)
                     {
                         upcomingBdays[count1] = Convert.ToDateTime(bdayDset.Tables[0].Rows[i][1].ToString());
                         bdayDCstudentObjectSid[count1] = Convert.ToInt32(bdayDset.Tables[0].Rows[i][0].ToString());

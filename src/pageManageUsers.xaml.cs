@@ -231,7 +231,7 @@ namespace smartSMS
                             SqlParameter myp2 = new SqlParameter("uname", SqlDbType.VarChar);
                             myp2.Value = txtUsername.Text.ToUpper().Trim();
                             SqlParameter myp3 = new SqlParameter("uPass", SqlDbType.VarChar);
-                            myp3.Value = txtPass.Text.Trim();
+                            myp3.Value = MainWindow.hashPassword(txtPass.Text.Trim());
                             mycom.Parameters.Add(myp2);
                             mycom.Parameters.Add(myp3);
                             mycom.ExecuteNonQuery();

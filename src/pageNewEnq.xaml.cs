@@ -64,6 +64,7 @@ namespace smartSMS
             txtAddress.Text = "";
             txtContact.Text = "";
             comboCourse.Text = "";
+            listBoxCourses.Items.Clear();
             txtRemarks.Text = "";
             dateTimePickerEnqDate.Text = MainWindow.ServerDateTime.ToShortDateString();
             DateTime date1 =MainWindow.ServerDateTime.AddDays(1); ;

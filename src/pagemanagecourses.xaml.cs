@@ -242,6 +242,7 @@ namespace smartSMS
                 btnVdel.IsEnabled = true;
                 btnVSave.IsEnabled = false;
 
+                SqlDataReader sdr = null;
                 try
                 {
                     if (garvozaConnection.garvozaConnecRemote.State == ConnectionState.Closed)
@@ -250,7 +251,7 @@ namespace smartSMS
                     SqlCommand cmd = new SqlCommand("select * from dcCourses where cname=@cName and cLocation=@cLocation", garvozaConnection.garvozaConnecRemote);
                     cmd.Parameters.AddWithValue("@cName", comboSelectCourse.SelectedValue.ToString());
                     cmd.Parameters.AddWithValue("@cLocation", Convert.ToString(MainWindow.userLocation) ?? "");
-                    SqlDataReader sdr = cmd.ExecuteReader();
+                    sdr = cmd.ExecuteReader();
                     // Reads go by column position of "select *": 0 id, 1 name, 2 fee, 3 fee mode,
                     // 4 duration, 6 registration fee, 7 department. Reordering the table's columns
                     // shifts every field shown here.
@@ -271,7 +272,15 @@ namespace smartSMS
                     btnVSave.IsEnabled = false;
                     sdr.Close();
                 }
-                catch (Exception) { }
+                catch (Exception)
+                {
+                    // A course that cannot be read leaves nothing to edit or delete.
+                    if (sdr != null)
+                        sdr.Close();
+                    IdOfSelectedProgramme = -1;
+                    btnVEDIT.IsEnabled = false;
+                    btnVdel.IsEnabled = false;
+                }
             }
         }
 

@@ -116,13 +116,14 @@ namespace smartSMS
         }
         public static int getReceiptCounter()
         {
+            SqlDataReader dr1 = null;
             try
             {
                 if (garvozaConnection.garvozaConnecRemoteReceipt.State == System.Data.ConnectionState.Closed)
                     garvozaConnection.garvozaConnecRemoteReceipt.Open();
                 SqlCommand command1 = new SqlCommand("select receiptCounter from centres where cNameshort=@location", garvozaConnection.garvozaConnecRemoteReceipt);
                 command1.Parameters.AddWithValue("@location", MainWindow.userLocation ?? "");
-                SqlDataReader dr1 = command1.ExecuteReader();
+                dr1 = command1.ExecuteReader();
                 // Returns -1 when no centre row matches. A conversion error also returns -1, after
                 // a warning.
                 int c = -1;
@@ -133,7 +134,7 @@ namespace smartSMS
                 dr1.Close();
                 return c;
             }
-            catch (Exception ex) { myMsgBoxWarning.ShowD( "Error in getting Receipt counter");return -1; }
+            catch (Exception ex) { if (dr1 != null) dr1.Close(); myMsgBoxWarning.ShowD( "Error in getting Receipt counter");return -1; }
             
         }
         public static string getCentreWebsite()

@@ -31,6 +31,7 @@ namespace smartSMS
 
         private void Window_Loaded(object sender, RoutedEventArgs e)
         {
+            SqlDataReader dr1 = null;
             try
             {
                 if (garvozaConnection.garvozaConnecRemote.State == System.Data.ConnectionState.Closed)
@@ -39,7 +40,7 @@ namespace smartSMS
 
 
                 SqlCommand command1 = new SqlCommand("select * from dcstudents where sid=" + stuID, garvozaConnection.garvozaConnecRemote);
-                SqlDataReader dr1 = command1.ExecuteReader();
+                dr1 = command1.ExecuteReader();
                 lblCols.Content = "";
                 lblData.Content = "";
 
@@ -113,7 +114,7 @@ namespace smartSMS
                 adapter.Fill(dataset, "dcFeeDeposited");
                 this.dataGridFee.ItemsSource = dataset.Tables[0].AsDataView();
             }
-            catch (Exception ex) { myMsgBoxWarning.ShowD( ex.Message); }
+            catch (Exception ex) { if (dr1 != null) dr1.Close(); myMsgBoxWarning.ShowD( ex.Message); }
         
         }
 
