@@ -84,7 +84,8 @@ namespace smartSMS
                 crop.EndInit();
                 imageBoxCrop.Source = crop;
             }
-            catch (Exception) { }
+            // An invalid crop or a missing picture leaves nothing to encode.
+            catch (Exception) { return; }
             
           
             
@@ -174,7 +175,7 @@ namespace smartSMS
         {
             try
             {
-                 sliderCropRightX.Value = sliderCropRightX.Maximum - sliderCropLeftX.Value;
+                 sliderCropRightX.Value = studentPic.Width - sliderCropLeftX.Value;
                  sliderCropRightX.Maximum = studentPic.Width - sliderCropLeftX.Value;
                 
                 
@@ -193,7 +194,7 @@ namespace smartSMS
         {
             try
             {
-                sliderCropRightY.Value = sliderCropRightY.Maximum-sliderCropLeftY.Value;
+                sliderCropRightY.Value = studentPic.Height - sliderCropLeftY.Value;
                 
                 sliderCropRightY.Maximum = studentPic.Height - sliderCropLeftY.Value;
             }

@@ -20,6 +20,10 @@ namespace smartSMS
         /// The SMS gateway's address up to and including its key, from App.config.
         /// </summary>
         private static readonly string smsGateway = System.Configuration.ConfigurationManager.AppSettings["smsGateway"];
+        /// <summary>
+        /// The list gateway's address with its account, up to "sendto=", from App.config.
+        /// </summary>
+        private static readonly string smsListGateway = System.Configuration.ConfigurationManager.AppSettings["smsListGateway"];
 
         public static SqlConnection garvozaConnecRemote = new SqlConnection(connectionString);
         public static SqlConnection garvozaConnecRemoteCopy = new SqlConnection(connectionString);
@@ -315,7 +319,7 @@ namespace smartSMS
                 if (ContNumberArray.Length > 1 && ContNumberArray.Length <= 100)
                 {
                     WebClient wc = new WebClient();
-                    string s4pURL = "http://sms4power.com/api/swsend.asp?username=<sms-user>&password=<sms-password>&sender=BelveDex&sendto=";
+                    string s4pURL = smsListGateway;
 
                     s4pURL = s4pURL + ContNumberArray[0];
                     for (int i = 1; i < ContNumberArray.Length; i++)
@@ -323,7 +327,7 @@ namespace smartSMS
                         s4pURL = s4pURL + ",";
                         s4pURL = s4pURL + ContNumberArray[i];
                     }
-                    s4pURL = s4pURL + "&message=" + msgtext;
+                    s4pURL = s4pURL + "&message=" + System.Web.HttpUtility.UrlEncode(msgtext);
 
                     wc.OpenRead(s4pURL);
 
@@ -335,7 +339,7 @@ namespace smartSMS
                 else if (ContNumberArray.Length > 100 && ContNumberArray.Length <= 200)
                 {
                     WebClient wc = new WebClient();
-                    string s4pURL = "http://sms4power.com/api/swsend.asp?username=<sms-user>&password=<sms-password>&sender=BelveDex&sendto=";
+                    string s4pURL = smsListGateway;
 
                     s4pURL = s4pURL + ContNumberArray[0];
 
@@ -344,11 +348,11 @@ namespace smartSMS
                         s4pURL = s4pURL + ",";
                         s4pURL = s4pURL + ContNumberArray[i];
                     }
-                    s4pURL = s4pURL + "&message=" + msgtext;
+                    s4pURL = s4pURL + "&message=" + System.Web.HttpUtility.UrlEncode(msgtext);
                     wc.OpenRead(s4pURL);
 
                     string s4pURL2;
-                    s4pURL2 = "http://sms4power.com/api/swsend.asp?username=<sms-user>&password=<sms-password>&sender=BelveDex&sendto=";
+                    s4pURL2 = smsListGateway;
 
                     s4pURL2 = s4pURL2 + ContNumberArray[100];
                     for (int i = 101; i < ContNumberArray.Length; i++)
@@ -356,7 +360,7 @@ namespace smartSMS
                         s4pURL2 = s4pURL2 + ",";
                         s4pURL2 = s4pURL2 + ContNumberArray[i];
                     }
-                    s4pURL2 = s4pURL2 + "&message=" + msgtext;
+                    s4pURL2 = s4pURL2 + "&message=" + System.Web.HttpUtility.UrlEncode(msgtext);
                     wc.OpenRead(s4pURL2);
 
                     

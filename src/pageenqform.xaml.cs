@@ -39,6 +39,7 @@ namespace smartSMS
         }
         private void getEnqData()
         {
+            SqlDataReader dr = null;
             try
             {
                 if (garvozaConnection.garvozaConnecRemote.State == System.Data.ConnectionState.Closed) 
@@ -50,7 +51,7 @@ namespace smartSMS
                 cmd.Parameters.AddWithValue("@eid", this.eid);
                 cmd.Parameters.AddWithValue("@elocation", MainWindow.userLocation ?? "");
 
-                SqlDataReader dr = cmd.ExecuteReader();
+                dr = cmd.ExecuteReader();
 
                 // Only the first row is used; if there is none, the labels keep their XAML
                 // placeholders and the follow-up grid is still filled.
@@ -92,6 +93,8 @@ namespace smartSMS
             }
             catch (Exception exp)
             {
+                if (dr != null)
+                    dr.Close();
                 myMsgBoxWarning.ShowD(exp.Message);
             }
         }
