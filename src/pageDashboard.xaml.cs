@@ -85,6 +85,7 @@ namespace smartSMS
         /// </summary>
         void funcGetCourseWiseData()
         {
+            SqlDataReader db = null;
             try
             {
                 if (garvozaConnection.garvozaConnecRemoteCopy2.State == ConnectionState.Closed)
@@ -92,7 +93,7 @@ namespace smartSMS
                 SqlCommand sqlCMDAcab = new SqlCommand("",garvozaConnection.garvozaConnecRemoteCopy2);
                 sqlCMDAcab.CommandText = "select distinct scourse from dcstudents where status='ACTIVE' and centre=@centre";
                 sqlCMDAcab.Parameters.AddWithValue("@centre", "" + MainWindow.userLocation);
-                SqlDataReader db = sqlCMDAcab.ExecuteReader();
+                db = sqlCMDAcab.ExecuteReader();
                 // Holds at most 100 distinct courses. A 101st course throws
                 // IndexOutOfRangeException, which the catch below shows as a message.
                 string[] courses=new string[100];
@@ -124,6 +125,8 @@ namespace smartSMS
             }
             catch (Exception ex)
             {
+                if (db != null)
+                    db.Close();
                 MessageBox.Show(ex.Message);
             }
         }
@@ -384,7 +387,7 @@ namespace smartSMS
            catch (Exception ex)
            {
 
-               lblPendingFollows.Content = "0";
+               lblBalance.Content = "0";
                myMsgBoxWarning.ShowD(ex.Message);
 
 

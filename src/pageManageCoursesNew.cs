@@ -293,6 +293,7 @@ namespace smartSMS
             listBoxViewCoursesDISABLED.Items.Clear();
             resetViewEditCourse();
 
+            SqlDataReader reader = null;
             try
             {
                 if (garvozaConnection.garvozaConnecRemote.State == ConnectionState.Closed)
@@ -303,7 +304,7 @@ namespace smartSMS
                 // the user's location.
                 SqlCommand loadEnableCourses = new SqlCommand("select cid,cname from courses where status='ENABLED' and clocation=@location and departid="+departmentIDArray[listBoxSelectDepartment.SelectedIndex], garvozaConnection.garvozaConnecRemote);
                 loadEnableCourses.Parameters.AddWithValue("@location", "" + MainWindow.userLocation);
-                SqlDataReader reader = loadEnableCourses.ExecuteReader();
+                reader = loadEnableCourses.ExecuteReader();
                 int i = 0;
                 while (reader.Read())
                 {
@@ -330,6 +331,8 @@ namespace smartSMS
             }
             catch (Exception ex)
             {
+                if (reader != null)
+                    reader.Close();
                 MessageBox.Show(ex.Message);
             }
         }
@@ -374,13 +377,14 @@ namespace smartSMS
         int[] idsOfDisabledCourses = new int[500];
         private void getCourseInfo(int idOfCourse)
         {
+            SqlDataReader reader = null;
             try
             {
                 if (garvozaConnection.garvozaConnecRemote.State == ConnectionState.Closed)
                     garvozaConnection.garvozaConnecRemote.Open();
                 SqlCommand select = new SqlCommand("select * from courses where cid=" + idOfCourse+" and clocation=@location", garvozaConnection.garvozaConnecRemote);
                 select.Parameters.AddWithValue("@location", "" + MainWindow.userLocation);
-                SqlDataReader reader = select.ExecuteReader();
+                reader = select.ExecuteReader();
                 while (reader.Read())
                 {
                     // This relies on comboDepartmentEdit and listBoxSelectDepartment having been
@@ -409,6 +413,8 @@ namespace smartSMS
             }
             catch (Exception ex)
             {
+                if (reader != null)
+                    reader.Close();
                 myMsgBoxWarning.ShowD(ex.Message);
             }
         }

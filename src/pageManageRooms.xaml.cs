@@ -59,6 +59,7 @@ namespace smartSMS
             // aligned. Old ids past the new count stay in the array but no item points to them.
             comboRoomNameUpdate.Items.Clear();
             comboRoomNameUpdate.Text = "";
+            System.Data.SqlClient.SqlDataReader readerROOMS = null;
             try
             {
                 if (garvozaConnection.garvozaConnecRemote.State == System.Data.ConnectionState.Closed)
@@ -67,7 +68,7 @@ namespace smartSMS
                 // Concatenating with "" turns the location into a string, and a null location
                 // becomes "".
                 cmdROOMS.Parameters.AddWithValue("@rLocation", "" + MainWindow.userLocation);
-                System.Data.SqlClient.SqlDataReader readerROOMS = cmdROOMS.ExecuteReader();
+                readerROOMS = cmdROOMS.ExecuteReader();
                 int k = 0;
                 while (readerROOMS.Read())
                 {
@@ -82,6 +83,8 @@ namespace smartSMS
             }
             catch (Exception ex)
             {
+               if (readerROOMS != null)
+                   readerROOMS.Close();
                myMsgBoxWarning.ShowD("Error in Getting Rooms Data");
             }
         }

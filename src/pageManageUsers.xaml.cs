@@ -179,7 +179,8 @@ namespace smartSMS
             {
                 if (txtUsername.Text != "" && txtPass.Text != "" && (radioAdmin.IsChecked == true||listBoxSelectedRights.Items.Count>0||listBoxSelectedRightsSensitive.Items.Count>0))
                 {
-                    if (listBoxSelectedDepartments.Items.Count != 0)
+                    // An admin is stored with departments 'ALL', so only a limited account needs one.
+                    if (radioAdmin.IsChecked == true || listBoxSelectedDepartments.Items.Count != 0)
                     {
 
 

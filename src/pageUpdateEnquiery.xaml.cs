@@ -119,6 +119,7 @@ namespace smartSMS
         }
         void getEnqData()
         {
+            System.Data.SqlClient.SqlDataReader dr = null;
             try
             {
                 if (garvozaConnection.garvozaConnecRemote.State == System.Data.ConnectionState.Closed)
@@ -127,7 +128,7 @@ namespace smartSMS
                 // read.
                 System.Data.SqlClient.SqlCommand cmdSelect = new System.Data.SqlClient.SqlCommand("select cName from dccourses where clocation=@loc", garvozaConnection.garvozaConnecRemote);
                 cmdSelect.Parameters.AddWithValue("@loc", "" + MainWindow.userLocation);
-                System.Data.SqlClient.SqlDataReader dr = cmdSelect.ExecuteReader();
+                dr = cmdSelect.ExecuteReader();
                 while (dr.Read())
                 {
                     comboCourse.Items.Add(dr.GetValue(0).ToString());
@@ -181,6 +182,8 @@ namespace smartSMS
             }
             catch(Exception e)
             {
+                if (dr != null)
+                    dr.Close();
                 myMsgBoxWarning.ShowD(e.Message);
             }
         }

@@ -140,6 +140,7 @@ namespace smartSMS
             if (txtDepartmentName.Text != "")
             {
                 bool check = false;
+                SqlDataReader dr = null;
                 try
                 {
                     if (garvozaConnection.garvozaConnecRemote.State == System.Data.ConnectionState.Closed) 
@@ -148,7 +149,7 @@ namespace smartSMS
                     SqlCommand cmd = new SqlCommand("select dname from departments where dLocation=@dlocation", garvozaConnection.garvozaConnecRemote);
                     cmd.Parameters.AddWithValue("@dlocation", MainWindow.userLocation ?? "");
 
-                    SqlDataReader dr = cmd.ExecuteReader();
+                    dr = cmd.ExecuteReader();
 
                     while (dr.Read())
                     {
@@ -184,6 +185,8 @@ namespace smartSMS
                 }
                 catch (Exception exp)
                 {
+                    if (dr != null)
+                        dr.Close();
                     myMsgBoxWarning.ShowD(exp.Message);
                 }
 
