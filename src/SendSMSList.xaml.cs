@@ -78,8 +78,8 @@ namespace smartSMS
                 // refuses it.
                 if (txtTypeMsg.Text == "")
                     txtPreview.Text = "";
-                // Each 160 characters count as one message: 170 characters give 170/160+1 = 2.
-                smsc = (txtPreview.Text.Length / 160) + 1;
+                // Each 160 characters count as one message: 160 characters give 1, 170 give 2.
+                smsc = ((txtPreview.Text.Length - 1) / 160) + 1;
                 lblHowManyMsg.Content = "Length: " + txtPreview.Text.Length + "/"+smsc;
                 // The per-contact count is multiplied by the listed contacts, e.g. 2 messages to
                 // 30 contacts is 60.

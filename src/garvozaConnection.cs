@@ -134,7 +134,7 @@ namespace smartSMS
                 msgtext = msgtext + getFooter();
                
 
-                int howmanyMsg = ((msgtext.Length / 160) + 1);
+                int howmanyMsg = (((msgtext.Length - 1) / 160) + 1);
                 if (validateForSms(howmanyMsg))
                 {
                     sendMsgDudu(msgtext, numberC, senderid,origin,1);
@@ -163,7 +163,7 @@ namespace smartSMS
         {
             try
             {
-                int howmanyMsg = ((msgtext.Length / 160) + 1);
+                int howmanyMsg = (((msgtext.Length - 1) / 160) + 1);
                 if (validateForSms(howmanyMsg))
                 {
 
@@ -192,7 +192,7 @@ namespace smartSMS
         
         public static void sendSmsListWithoutFooter(string[] contArray,  string msgtext,string origin)
         {
-            int howmanyMsg = contArray.Length * ((msgtext.Length / 160) + 1);
+            int howmanyMsg = contArray.Length * (((msgtext.Length - 1) / 160) + 1);
             if (validateForSms(howmanyMsg))
             {
                 try

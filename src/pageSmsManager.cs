@@ -227,6 +227,9 @@ namespace smartSMS
             }
             catch (Exception e2)
             {
+                // A cancelled dialog leaves no file name and needs no message.
+                if (fd.FileName != "")
+                    MessageBox.Show(e2.Message);
             }
 
         }

@@ -120,10 +120,9 @@ namespace smartSMS
                     cmd.ExecuteNonQuery();
                     MessageBox.Show("Successfully Deleted");
                 }
-                catch (Exception)
+                catch (Exception ex)
                 {
-                    
-                    
+                    MessageBox.Show(ex.Message);
                 }
             }
         }

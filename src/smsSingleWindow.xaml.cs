@@ -42,9 +42,9 @@ namespace smartSMS
                 // ticked, so Send reports an empty message.
                 if (txtTypeMsg.Text == "")
                     txtPreview.Text = "";
-                // Counts 160-character parts: 100 characters shows 1, 200 shows 2. An empty
+                // Counts 160-character parts: 160 characters shows 1, 161 shows 2. An empty
                 // preview shows 0/1.
-                int length = txtPreview.Text.Length / 160 + 1;
+                int length = (txtPreview.Text.Length - 1) / 160 + 1;
                 lblHowManymsg.Content = "Length: " + txtPreview.Text.Length + "/" + length;
 
             }
