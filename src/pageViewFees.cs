@@ -140,12 +140,13 @@ namespace smartSMS
                 int number = dataGridView.CurrentCell.Column.DisplayIndex;
                 // The row's place in its table, which sorting the grid does not change, indexes
                 // the parallel id arrays.
-                feeID = allFeeIDarray[dr.Row.Table.Rows.IndexOf(dr.Row)];
+                int row = dr.Row.Table.Rows.IndexOf(dr.Row);
+                feeID = allFeeIDarray[row];
 
                 stuName = dr.Row.ItemArray[0].ToString();
                 fatherName = dr.Row.ItemArray[1].ToString();
                 feeAmount = Convert.ToInt32(dr.Row.ItemArray[2].ToString());
-                stuID = allStuIDarayString[dr.Row.Table.Rows.IndexOf(dr.Row)];
+                stuID = allStuIDarayString[row];
                 address = dr.Row.ItemArray[5].ToString();
                 course = dr.Row.ItemArray[4].ToString();
                 receiptNumber = dr.Row.ItemArray[6].ToString();

@@ -132,8 +132,9 @@ namespace smartSMS
                 int number = dataGridView.CurrentCell.Column.DisplayIndex;
                 ename = dr.Row.ItemArray[0].ToString();
 
-                fid = allFIdArray[dr.Row.Table.Rows.IndexOf(dr.Row)];
-                eid = allEidArray[dr.Row.Table.Rows.IndexOf(dr.Row)];
+                int row = dr.Row.Table.Rows.IndexOf(dr.Row);
+                fid = allFIdArray[row];
+                eid = allEidArray[row];
             }
             catch (Exception)
             {
